@@ -1,0 +1,34 @@
+using System.ServiceModel;
+
+namespace KactusDiscovery
+{
+    /// <summary>
+    /// Opens a WCF channel of contract T to the application server over net.tcp, at
+    /// net.tcp://{host}:{port}/{contract name}.
+    /// </summary>
+    public class ServiceWrapper<T>
+    {
+        #region Properties
+
+        /// <summary>
+        /// The channel created by the constructor.
+        /// </summary>
+        public T Channel { get; private set; }
+
+        #endregion
+
+        #region Class Methods
+
+        /// <summary>
+        /// valueA is the application server's host name, valueB its port.
+        /// </summary>
+        public ServiceWrapper(string valueA, string valueB)
+        {
+            ChannelFactory<T> g_factory = new ChannelFactory<T>(new NetTcpBinding(),
+                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name));
+            Channel = g_factory.CreateChannel();
+        }
+
+        #endregion
+    }
+}
