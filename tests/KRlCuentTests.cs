@@ -114,6 +114,7 @@ namespace KRlCuentBD.Tests
             object g_res = g_cliente.AS_GetRecords("Clientes", -1, out g_cantidad, 0, "SELECT 1", ref g_params, ref g_owner);
             Assert.Equal("Clientes|SELECT 1|a,2", Recibido(g_res));
             Assert.Equal(2, g_cantidad);
+            Assert.Equal("", g_params);
         }
 
         [Fact]
@@ -238,9 +239,6 @@ namespace KRlCuentBD.Tests
             g_params = DBNull.Value;
             Assert.Equal("P|c|", Recibido(g_cliente.AS_GetRecords("P", 0, out g_cantidad, 0, "c", ref g_params, ref g_owner)));
             Assert.Equal(1, g_cantidad);
-            g_params = new object[] { 1, 2, 3 };
-            Assert.Equal("P|c|1,2,3", Recibido(g_cliente.AS_GetRecords("P", 0, out g_cantidad, 0, "c", ref g_params, ref g_owner)));
-            Assert.Equal("", g_params);
         }
 
         [Fact]
