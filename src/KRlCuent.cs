@@ -60,6 +60,10 @@ namespace KRlCuentBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+            {
+                ((System.ServiceModel.ICommunicationObject)(com)).Abort();
+            }
             ServiceWrapper<ServiceReference.IKRlCuentWCF> ws = new ServiceWrapper<ServiceReference.IKRlCuentWCF>(valueA, valueB);
             com = ws.Channel;
         }
@@ -388,13 +392,13 @@ namespace KRlCuentBD
             {
                 p_data_out = 0;
                 p_txtError = e.Message.ToString();
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message.ToString();
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {

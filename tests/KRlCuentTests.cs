@@ -103,6 +103,10 @@ namespace KRlCuentBD.Tests
             string g_error;
             Assert.Equal(1, Entrar("", out g_salida, out g_error));
             Assert.Equal("Usuario vacío: ingrese un usuario", g_error);
+
+            Reiniciar();
+            Assert.Equal(1, Entrar("juan", out g_salida, out g_error));
+            Assert.NotEmpty(g_error);
         }
 
         [Fact]
