@@ -15,7 +15,7 @@ namespace KRlCuentBD
         /// <summary>
         /// Call this first, because every other member uses the channel it creates.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
 
         /// <summary>
         /// The arguments typed Object must carry object[] values on the COM side.

@@ -25,8 +25,8 @@ namespace KRlCuentBD
         /// Connection values kept by Set_Appserver, so a reconnect can rebuild the channel with the
         /// same settings.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_Servidor;
+        private string g_Puerto;
 
         /// <summary>
         /// Text reported for timeouts and for some dropped connections. The caller sees the
@@ -46,7 +46,7 @@ namespace KRlCuentBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_Servidor, g_Puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
@@ -56,15 +56,15 @@ namespace KRlCuentBD
         /// Stores the two values before opening the channel, so a later reconnect can call this
         /// again with the same values.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStPuerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_Servidor = pStServidor;
+            g_Puerto = pStPuerto;
             if (com != null)
             {
                 ((System.ServiceModel.ICommunicationObject)(com)).Abort();
             }
-            ServiceWrapper<ServiceReference.IKRlCuentWCF> ws = new ServiceWrapper<ServiceReference.IKRlCuentWCF>(valueA, valueB);
+            ServiceWrapper<ServiceReference.IKRlCuentWCF> ws = new ServiceWrapper<ServiceReference.IKRlCuentWCF>(pStServidor, pStPuerto);
             com = ws.Channel;
         }
         private void OnChannelFaulted(object sender, EventArgs e)

@@ -20,12 +20,12 @@ namespace KactusDiscovery
         #region Class Methods
 
         /// <summary>
-        /// valueA is the application server's host name, valueB its port.
+        /// pStServidor is the application server's host name, pStPuerto its port.
         /// </summary>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStServidor, string pStPuerto)
         {
             ChannelFactory<T> g_factory = new ChannelFactory<T>(new NetTcpBinding(),
-                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name));
+                new EndpointAddress("net.tcp://" + pStServidor + ":" + pStPuerto + "/" + typeof(T).Name));
             Channel = g_factory.CreateChannel();
         }
 
