@@ -32,7 +32,7 @@ namespace KRlCuentBD
         /// Text reported for timeouts and for some dropped connections. The caller sees the
         /// exception type name followed by this text.
         /// </summary>
-        string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        string g_TxtInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         #region Class Methods
 
@@ -249,7 +249,7 @@ namespace KRlCuentBD
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message.ToString());
+                throw new COMException(e.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -273,7 +273,7 @@ namespace KRlCuentBD
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message.ToString());
+                throw new COMException(e.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -302,7 +302,7 @@ namespace KRlCuentBD
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message.ToString());
+                throw new COMException(e.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -327,7 +327,7 @@ namespace KRlCuentBD
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message.ToString());
+                throw new COMException(e.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -355,7 +355,7 @@ namespace KRlCuentBD
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message.ToString());
+                throw new COMException(e.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -437,11 +437,11 @@ namespace KRlCuentBD
             }
             catch (System.ServiceModel.CommunicationException e)
             {
-                throw new COMException(e.GetType().FullName + Message.ToString());
+                throw new COMException(e.GetType().FullName + g_TxtInactividad);
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message.ToString());
+                throw new COMException(e.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -465,11 +465,11 @@ namespace KRlCuentBD
             }
             catch (System.ServiceModel.CommunicationException e) 
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -488,11 +488,11 @@ namespace KRlCuentBD
             }
             catch (System.ServiceModel.CommunicationException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -519,11 +519,11 @@ namespace KRlCuentBD
             }
             catch (System.ServiceModel.CommunicationException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -548,11 +548,11 @@ namespace KRlCuentBD
             }
             catch (System.ServiceModel.CommunicationException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception e)
             {
@@ -577,11 +577,11 @@ namespace KRlCuentBD
             }
             catch (System.ServiceModel.CommunicationException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  " + Message.ToString());
+                throw new COMException(e.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception e)
             {
