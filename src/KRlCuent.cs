@@ -124,29 +124,29 @@ namespace KRlCuentBD
                 // If the reconnect or the retry throws, that exception leaves this catch block as
                 // is. The later handlers in the same try do not catch it.
                 InicializaServer();
-                object g_Res_1;
-                g_Res_1 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (g_Res_1 == null)
+                object g_Res;
+                g_Res = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (g_Res == null)
                 {
                     return System.DBNull.Value;
                 }
                 else
                 {
-                    return g_Res_1;
+                    return g_Res;
                 }
             }
             catch (System.TimeoutException)
             {
                 InicializaServer();
-                object g_Res_1;
-                g_Res_1 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (g_Res_1 == null)
+                object g_Res;
+                g_Res = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (g_Res == null)
                 {
                     return System.DBNull.Value;
                 }
                 else
                 {
-                    return g_Res_1;
+                    return g_Res;
                 }
             }
             catch (Exception e)
@@ -171,7 +171,7 @@ namespace KRlCuentBD
                 Params = "";
             }
             object[] g_parameters;
-            if ( (Params is object[]) && ! (Params is System.DBNull))
+            if (Params is object[])
             {
                 g_parameters = (object[])Params;
             }
@@ -198,16 +198,16 @@ namespace KRlCuentBD
             {
                 InicializaServer();
                 // The retry sends the same g_parameters array as the failed attempt.
-                object g_Res_1 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref g_parameters, ref OwnerData);
+                object g_Res = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref g_parameters, ref OwnerData);
                 Params = "";
-                return g_Res_1;
+                return g_Res;
             }
             catch (System.TimeoutException)
             {
                 InicializaServer();
-                object g_Res_1 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref g_parameters, ref OwnerData);
+                object g_Res = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref g_parameters, ref OwnerData);
                 Params = "";
-                return g_Res_1;
+                return g_Res;
             }
             catch (Exception e)
             {
@@ -378,9 +378,8 @@ namespace KRlCuentBD
             try
             {
                 g_data_in = p_data_in;
-                object[] g_data_in_1 = (object[])p_data_in;
                 object[] g_data_Out;
-                int g_data_ret = com.ProgramLogin(g_data_in_1, out g_data_Out, out p_txtError);
+                int g_data_ret = com.ProgramLogin((object[])p_data_in, out g_data_Out, out p_txtError);
                 p_data_out = g_data_Out;
                 return g_data_ret;
             }
@@ -457,7 +456,7 @@ namespace KRlCuentBD
         {
             try
             {
-                return(com.BuscarFechaServidor());
+                return com.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException e)
             {
@@ -539,8 +538,7 @@ namespace KRlCuentBD
             try
             {
                 object[] g_data = (object[])pDataIN;
-                int g_data_ret = com.GenerarRMT(g_data);
-                return g_data_ret;
+                return com.GenerarRMT(g_data);
             }
             catch (System.ServiceModel.FaultException e)
             {
